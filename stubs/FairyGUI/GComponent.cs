@@ -1,0 +1,142 @@
+// Stand-in for the FairyGUI UI library: components, controllers and transitions.
+using System.Collections.Generic;
+using FairyGUI.Utils;
+using UnityEngine;
+
+namespace FairyGUI
+{
+    /// <summary>Called when a transition has finished playing.</summary>
+    public delegate void PlayCompleteCallback();
+
+    /// <summary>An object holding children, controllers and transitions.</summary>
+    public class GComponent : GObject
+    {
+        readonly List<GObject> _children = new List<GObject>();
+        internal readonly List<Controller> controllers = new List<Controller>();
+        internal readonly List<Transition> transitions = new List<Transition>();
+
+        public int numChildren => _children.Count;
+
+        /// <summary>Adds a child at the end, taking it from its old parent.</summary>
+        public GObject AddChild(GObject child)
+        {
+            if (child.parent != null)
+            {
+                child.parent.RemoveChild(child);
+            }
+            _children.Add(child);
+            child.parent = this;
+            return child;
+        }
+
+        /// <summary>Removes a child without disposing it.</summary>
+        public void RemoveChild(GObject child)
+        {
+            if (_children.Remove(child))
+            {
+                child.parent = null;
+            }
+        }
+
+        public GObject[] GetChildren() => _children.ToArray();
+
+        /// <summary>The first child with this name, or null.</summary>
+        public GObject GetChild(string name) => _children.Find(c => c.name == name);
+
+        public Controller GetController(string name) => controllers.Find(c => c.name == name);
+
+        public Transition GetTransition(string name) => transitions.Find(t => t.name == name);
+
+        /// <summary>Called after the children exist; extensions override it.</summary>
+        public virtual void ConstructFromXML(XML cxml)
+        {
+        }
+
+        public override void Dispose()
+        {
+            if (isDisposed)
+            {
+                return;
+            }
+            base.Dispose();
+            foreach (GObject child in _children.ToArray())
+            {
+                child.Dispose();
+            }
+        }
+
+        /// <summary>Lists controller pages and every shown child under this path.</summary>
+        public void Dump(string path, List<string> lines) => DumpTo(path, lines);
+
+        internal override void DumpTo(string path, List<string> lines)
+        {
+            foreach (Controller c in controllers)
+            {
+                lines.Add(path + " page " + c.name + "=" + c.selectedIndex);
+            }
+            foreach (GObject child in _children.ToArray())
+            {
+                if (child.SelfShown)
+                {
+                    child.DumpTo(path + "/" + child.name, lines);
+                }
+            }
+        }
+    }
+
+    /// <summary>A page switch of a component.</summary>
+    public class Controller
+    {
+        public string name;
+        public int pageCount;
+        public readonly EventListener onChanged = new EventListener();
+        int _selectedIndex;
+
+        /// <summary>The current page; onChanged fires when it changes.</summary>
+        public int selectedIndex
+        {
+            get { return _selectedIndex; }
+            set
+            {
+                if (_selectedIndex != value)
+                {
+                    _selectedIndex = value;
+                    onChanged.Call();
+                }
+            }
+        }
+    }
+
+    /// <summary>An animation of a component; only its duration is simulated.</summary>
+    public class Transition
+    {
+        public string name;
+        public float duration;
+        int _run;
+
+        public void Play() => Play(null);
+
+        /// <summary>Plays backwards; takes the same time.</summary>
+        public void PlayReverse() => Play(null);
+
+        /// <summary>Plays; onComplete runs once the duration has passed. A new run replaces one still playing.</summary>
+        public void Play(PlayCompleteCallback onComplete)
+        {
+            int run = ++_run;
+            float start = Time.time;
+            UpdateLoop.Add(() =>
+            {
+                if (run != _run)
+                {
+                    return true;
+                }
+                if (Time.time - start < duration - UpdateLoop.Epsilon)
+                {
+                    return false;
+                }
+                onComplete?.Invoke();
+                return true;
+            });
+        }
+    }
+}

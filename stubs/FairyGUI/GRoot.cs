@@ -1,0 +1,175 @@
+// Stand-in for the FairyGUI UI library: the root, screen scaling and windows.
+using System.Collections.Generic;
+
+namespace FairyGUI
+{
+    /// <summary>Screen scaling settings.</summary>
+    public static class UIContentScaler
+    {
+        public enum ScreenMatchMode
+        {
+            MatchWidthOrHeight,
+            MatchWidth,
+            MatchHeight
+        }
+    }
+
+    /// <summary>The top of the UI tree; a fresh one replaces a disposed one.</summary>
+    public class GRoot : GComponent
+    {
+        static GRoot _inst;
+
+        public static GRoot inst
+        {
+            get
+            {
+                if (_inst == null || _inst.isDisposed)
+                {
+                    _inst = new GRoot();
+                }
+                return _inst;
+            }
+        }
+
+        GRoot()
+        {
+            name = "GRoot";
+            width = 1080;
+            height = 1920;
+        }
+
+        /// <summary>Sets the root size to the design size.</summary>
+        public void SetContentScaleFactor(int designResolutionX, int designResolutionY, UIContentScaler.ScreenMatchMode screenMatchMode)
+        {
+            width = designResolutionX;
+            height = designResolutionY;
+        }
+
+        /// <summary>The shown object at a path like "MainUI/battle/txt_pipei", or null.</summary>
+        public GObject FindPath(string path)
+        {
+            string[] parts = path.Split('/');
+            GObject found = null;
+            GObject[] top = GetChildren();
+            for (int i = top.Length - 1; i >= 0 && found == null; i--)
+            {
+                if (top[i].name == parts[0])
+                {
+                    found = top[i];
+                }
+            }
+            for (int i = 1; i < parts.Length && found != null; i++)
+            {
+                Window window = found as Window;
+                GComponent com = window != null ? window.contentPane : found as GComponent;
+                found = com?.GetChild(parts[i]);
+            }
+            return found != null && found.IsVisibleOnScreen ? found : null;
+        }
+
+        /// <summary>One line per shown text, title, loader, progress bar and controller page.</summary>
+        public void Dump(List<string> lines)
+        {
+            foreach (GObject child in GetChildren())
+            {
+                if (child.SelfShown)
+                {
+                    child.DumpTo(child.name, lines);
+                }
+            }
+        }
+    }
+
+    /// <summary>A component shown on the root with a content pane.</summary>
+    public class Window : GComponent
+    {
+        GComponent _contentPane;
+        bool _inited;
+        bool _updating;
+
+        /// <summary>Adds the pane as the only content and takes its name.</summary>
+        public GComponent contentPane
+        {
+            get => _contentPane;
+            set
+            {
+                if (_contentPane != null)
+                {
+                    RemoveChild(_contentPane);
+                }
+                _contentPane = value;
+                if (value != null)
+                {
+                    AddChild(value);
+                    name = value.name;
+                }
+            }
+        }
+
+        /// <summary>Shown while it is a child of the root.</summary>
+        public bool isShowing => parent != null && parent == GRoot.inst;
+
+        /// <summary>Runs OnInit the first time, adds the window to the root, then OnShown.</summary>
+        public void Show()
+        {
+            if (!_inited)
+            {
+                _inited = true;
+                OnInit();
+            }
+            if (!isShowing)
+            {
+                GRoot.inst.AddChild(this);
+            }
+            OnShown();
+            if (!_updating)
+            {
+                _updating = true;
+                UpdateLoop.Add(() =>
+                {
+                    if (!isShowing)
+                    {
+                        _updating = false;
+                        return true;
+                    }
+                    OnUpdate();
+                    return false;
+                });
+            }
+        }
+
+        /// <summary>Removes the window from the root, then OnHide.</summary>
+        public void Hide()
+        {
+            if (isShowing)
+            {
+                GRoot.inst.RemoveChild(this);
+                OnHide();
+            }
+        }
+
+        protected virtual void OnInit()
+        {
+        }
+
+        protected virtual void OnShown()
+        {
+        }
+
+        protected virtual void OnHide()
+        {
+        }
+
+        protected virtual void OnUpdate()
+        {
+        }
+
+        internal override void DumpTo(string path, List<string> lines)
+        {
+            if (_contentPane != null && _contentPane.SelfShown)
+            {
+                _contentPane.DumpTo(path, lines);
+            }
+        }
+    }
+}

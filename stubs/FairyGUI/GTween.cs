@@ -1,0 +1,101 @@
+// Stand-in for the FairyGUI UI library: tweens, delayed calls and the per-frame update loop.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace FairyGUI
+{
+    public delegate void GTweenCallback();
+
+    public delegate void GTweenCallback1(GTweener tweener);
+
+    /// <summary>Runs per-frame steps from the player loop; a step returning true is finished.</summary>
+    internal static class UpdateLoop
+    {
+        /// <summary>Slack for frame-time sums.</summary>
+        public const float Epsilon = 0.0001f;
+
+        static readonly List<Func<bool>> _steps = new List<Func<bool>>();
+
+        static UpdateLoop()
+        {
+            PlayerLoop.AddTicker(Tick);
+        }
+
+        public static void Add(Func<bool> step) => _steps.Add(step);
+
+        static void Tick()
+        {
+            foreach (Func<bool> step in _steps.ToArray())
+            {
+                if (step())
+                {
+                    _steps.Remove(step);
+                }
+            }
+        }
+    }
+
+    /// <summary>The current value of a tween.</summary>
+    public class TweenValue
+    {
+        public Vector2 vec2;
+    }
+
+    /// <summary>A running tween or delayed call.</summary>
+    public class GTweener
+    {
+        public readonly TweenValue value = new TweenValue();
+        readonly Vector2 _start;
+        readonly Vector2 _end;
+        readonly float _duration;
+        readonly float _startTime;
+        GTweenCallback1 _onUpdate;
+        GTweenCallback _onComplete;
+
+        internal GTweener(Vector2 start, Vector2 end, float duration)
+        {
+            _start = start;
+            _end = end;
+            _duration = duration;
+            _startTime = Time.time;
+            value.vec2 = start;
+            UpdateLoop.Add(Step);
+        }
+
+        public GTweener OnUpdate(GTweenCallback1 callback)
+        {
+            _onUpdate = callback;
+            return this;
+        }
+
+        public GTweener OnComplete(GTweenCallback callback)
+        {
+            _onComplete = callback;
+            return this;
+        }
+
+        /// <summary>Updates the value, then completes once the time has passed.</summary>
+        bool Step()
+        {
+            float elapsed = Time.time - _startTime;
+            bool done = elapsed >= _duration - UpdateLoop.Epsilon;
+            float t = done || _duration <= 0 ? 1f : elapsed / _duration;
+            value.vec2 = _start + (_end - _start) * t;
+            _onUpdate?.Invoke(this);
+            if (done)
+            {
+                _onComplete?.Invoke();
+            }
+            return done;
+        }
+    }
+
+    /// <summary>Starts tweens and delayed calls.</summary>
+    public static class GTween
+    {
+        public static GTweener To(Vector2 startValue, Vector2 endValue, float duration) => new GTweener(startValue, endValue, duration);
+
+        public static GTweener DelayedCall(float delay) => new GTweener(Vector2.zero, Vector2.zero, delay);
+    }
+}
