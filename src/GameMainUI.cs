@@ -910,7 +910,6 @@ public class GameMainUI :MonoBehaviour{
         add_effect = null;
         // This restores the arena scale, which OnGameReset may have enlarged.
         play_scene.transform.localScale = Vector3.one * 2f;
-        PlayerPrefs.SetInt(DataInfos.Player_Fail_number ,PlayerPrefs.GetInt(DataInfos.Player_Fail_number)+1);
         //怪物销毁
         if(enemy_list!=null){
             for (int i = 0; i < enemy_list.Count; i++)

@@ -277,7 +277,7 @@ public class SelectUI : Window
         GComponent item = (GComponent)obj;
         // Index 0 loads tl1, matching shopid = index + 1.
         item.GetChild("icon").asLoader.url = "ui://TuoLuo/tl" + (index + 1);
-        if (PlayerPrefs.GetInt(DataInfos.TuoLuoShopId_ + shopid) < 1)
+        if (PlayerPrefs.GetInt(DataInfos.TuoLuoShopId_ + (index + 1)) < 1)
         {
             item.GetChild("icon").asLoader.color = Color.black;
         }
