@@ -1,4 +1,5 @@
 // Stand-in for the FairyGUI UI library: components, controllers and transitions.
+using System;
 using System.Collections.Generic;
 using FairyGUI.Utils;
 using UnityEngine;
@@ -20,10 +21,7 @@ namespace FairyGUI
         /// <summary>Adds a child at the end, taking it from its old parent.</summary>
         public GObject AddChild(GObject child)
         {
-            if (child.parent != null)
-            {
-                child.parent.RemoveChild(child);
-            }
+            child.parent?.RemoveChild(child);
             _children.Add(child);
             child.parent = this;
             return child;
@@ -54,14 +52,10 @@ namespace FairyGUI
 
         public override void Dispose()
         {
-            if (isDisposed)
+            if (!isDisposed)
             {
-                return;
-            }
-            base.Dispose();
-            foreach (GObject child in _children.ToArray())
-            {
-                child.Dispose();
+                base.Dispose();
+                Array.ForEach(_children.ToArray(), c => c.Dispose());
             }
         }
 
@@ -74,11 +68,17 @@ namespace FairyGUI
             {
                 lines.Add(path + " page " + c.name + "=" + c.selectedIndex);
             }
+            DumpChildren(path, lines);
+        }
+
+        /// <summary>Lists every shown child under the prefix (none for the root).</summary>
+        internal void DumpChildren(string prefix, List<string> lines)
+        {
             foreach (GObject child in _children.ToArray())
             {
                 if (child.SelfShown)
                 {
-                    child.DumpTo(path + "/" + child.name, lines);
+                    child.DumpTo(prefix == null ? child.name : prefix + "/" + child.name, lines);
                 }
             }
         }
@@ -95,7 +95,7 @@ namespace FairyGUI
         /// <summary>The current page; onChanged fires when it changes.</summary>
         public int selectedIndex
         {
-            get { return _selectedIndex; }
+            get => _selectedIndex;
             set
             {
                 if (_selectedIndex != value)

@@ -1,4 +1,5 @@
 // Stand-in for the FairyGUI UI library: the base UI object, click events and relations.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,8 +11,6 @@ namespace FairyGUI
     /// <summary>Relation kinds; relations have no effect here.</summary>
     public enum RelationType
     {
-        Width,
-        Height,
         Size
     }
 
@@ -31,13 +30,7 @@ namespace FairyGUI
         }
 
         /// <summary>Runs every handler, in the order added.</summary>
-        public void Call()
-        {
-            foreach (EventCallback0 handler in _handlers.ToArray())
-            {
-                handler();
-            }
-        }
+        public void Call() => Array.ForEach(_handlers.ToArray(), h => h());
     }
 
     /// <summary>Base of every UI object.</summary>
@@ -62,8 +55,8 @@ namespace FairyGUI
         /// <summary>Text shown by the object.</summary>
         public virtual string text
         {
-            get { return _text; }
-            set { _text = value ?? ""; }
+            get => _text;
+            set => _text = value ?? "";
         }
 
         public EventListener onClick => _onClick ?? (_onClick = new EventListener());
@@ -91,80 +84,40 @@ namespace FairyGUI
         /// <summary>Removes the object from its parent and disposes its children.</summary>
         public virtual void Dispose()
         {
-            if (isDisposed)
+            if (!isDisposed)
             {
-                return;
-            }
-            isDisposed = true;
-            if (parent != null && !parent.isDisposed)
-            {
-                parent.RemoveChild(this);
+                isDisposed = true;
+                if (parent != null && !parent.isDisposed)
+                {
+                    parent.RemoveChild(this);
+                }
             }
         }
 
         /// <summary>Clicks the object: a Check button flips, then the handlers run.</summary>
         public void FireClick()
         {
-            GButton button = this as GButton;
-            if (button != null && button.mode == ButtonMode.Check)
+            if (this is GButton button && button.checkMode)
             {
                 button.selected = !button.selected;
             }
             _onClick?.Call();
         }
 
+        /// <summary>Every gear allows its controller's current page.</summary>
+        bool GearsAllow => gears == null || parent == null || gears.TrueForAll(g =>
+            !(parent.GetController(g.controller) is Controller c) || Array.IndexOf(g.pages, c.selectedIndex) >= 0);
+
+        /// <summary>The group this object belongs to, if any, shows.</summary>
+        bool GroupShown => groupName == null || parent == null
+            || !(parent.GetChild(groupName) is GObject group) || group == this || group.SelfShown;
+
         /// <summary>Shown by itself: visible, allowed by its gears and its group.</summary>
-        internal bool SelfShown
-        {
-            get
-            {
-                if (isDisposed || !visible)
-                {
-                    return false;
-                }
-                if (gears != null && parent != null)
-                {
-                    foreach (var gear in gears)
-                    {
-                        Controller c = parent.GetController(gear.controller);
-                        if (c != null && System.Array.IndexOf(gear.pages, c.selectedIndex) < 0)
-                        {
-                            return false;
-                        }
-                    }
-                }
-                if (groupName != null && parent != null)
-                {
-                    GObject group = parent.GetChild(groupName);
-                    if (group != null && group != this && !group.SelfShown)
-                    {
-                        return false;
-                    }
-                }
-                return true;
-            }
-        }
+        internal bool SelfShown => !isDisposed && visible && GearsAllow && GroupShown;
 
         /// <summary>Effectively visible: shown itself and every ancestor up to a live root.</summary>
-        public bool IsVisibleOnScreen
-        {
-            get
-            {
-                if (!SelfShown)
-                {
-                    return false;
-                }
-                if (parent != null)
-                {
-                    return parent.IsVisibleOnScreen;
-                }
-                if (this is GRoot)
-                {
-                    return this == GRoot.inst;
-                }
-                return ownerPanel && ownerPanel.gameObject.activeInHierarchy;
-            }
-        }
+        public bool IsVisibleOnScreen => SelfShown && (parent != null ? parent.IsVisibleOnScreen
+            : this is GRoot ? this == GRoot.inst : ownerPanel && ownerPanel.gameObject.activeInHierarchy);
 
         /// <summary>Adds this object's line for the view, if it has one.</summary>
         internal virtual void DumpTo(string path, List<string> lines)

@@ -1,4 +1,5 @@
 // Stand-in for the FairyGUI UI library: the root, screen scaling and windows.
+using System;
 using System.Collections.Generic;
 
 namespace FairyGUI
@@ -8,9 +9,7 @@ namespace FairyGUI
     {
         public enum ScreenMatchMode
         {
-            MatchWidthOrHeight,
-            MatchWidth,
-            MatchHeight
+            MatchWidthOrHeight
         }
     }
 
@@ -19,17 +18,7 @@ namespace FairyGUI
     {
         static GRoot _inst;
 
-        public static GRoot inst
-        {
-            get
-            {
-                if (_inst == null || _inst.isDisposed)
-                {
-                    _inst = new GRoot();
-                }
-                return _inst;
-            }
-        }
+        public static GRoot inst => _inst != null && !_inst.isDisposed ? _inst : (_inst = new GRoot());
 
         GRoot()
         {
@@ -45,39 +34,21 @@ namespace FairyGUI
             height = designResolutionY;
         }
 
-        /// <summary>The shown object at a path like "MainUI/battle/txt_pipei", or null.</summary>
+        /// <summary>The shown object at a path like "MainUI/battle/txt_pipei", or null; a window gives its content pane.</summary>
         public GObject FindPath(string path)
         {
             string[] parts = path.Split('/');
-            GObject found = null;
-            GObject[] top = GetChildren();
-            for (int i = top.Length - 1; i >= 0 && found == null; i--)
-            {
-                if (top[i].name == parts[0])
-                {
-                    found = top[i];
-                }
-            }
+            GObject found = Array.FindLast(GetChildren(), c => c.name == parts[0]);
             for (int i = 1; i < parts.Length && found != null; i++)
             {
-                Window window = found as Window;
-                GComponent com = window != null ? window.contentPane : found as GComponent;
-                found = com?.GetChild(parts[i]);
+                found = (found is Window window ? window.contentPane : found as GComponent)?.GetChild(parts[i]);
             }
+            found = found is Window w ? w.contentPane : found;
             return found != null && found.IsVisibleOnScreen ? found : null;
         }
 
         /// <summary>One line per shown text, title, loader, progress bar and controller page.</summary>
-        public void Dump(List<string> lines)
-        {
-            foreach (GObject child in GetChildren())
-            {
-                if (child.SelfShown)
-                {
-                    child.DumpTo(child.name, lines);
-                }
-            }
-        }
+        public void Dump(List<string> lines) => DumpChildren(null, lines);
     }
 
     /// <summary>A component shown on the root with a content pane.</summary>
@@ -109,9 +80,14 @@ namespace FairyGUI
         /// <summary>Shown while it is a child of the root.</summary>
         public bool isShowing => parent != null && parent == GRoot.inst;
 
-        /// <summary>Runs OnInit the first time, adds the window to the root, then OnShown.</summary>
+        /// <summary>Runs OnInit the first time, adds the window to the root, then OnShown; a
+        /// window already showing stays as it is.</summary>
         public void Show()
         {
+            if (isShowing)
+            {
+                return;
+            }
             if (!_inited)
             {
                 _inited = true;
@@ -166,7 +142,7 @@ namespace FairyGUI
 
         internal override void DumpTo(string path, List<string> lines)
         {
-            if (_contentPane != null && _contentPane.SelfShown)
+            if (_contentPane?.SelfShown == true)
             {
                 _contentPane.DumpTo(path, lines);
             }

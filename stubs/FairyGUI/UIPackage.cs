@@ -1,7 +1,6 @@
 // Stand-in for the FairyGUI UI library: packages read from the XML view, the object factory and config.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using FairyGUI.Utils;
@@ -35,8 +34,8 @@ namespace FairyGUI
         static readonly Dictionary<string, UIPackage> _packages = new Dictionary<string, UIPackage>();
 
         public string name;
-        readonly Dictionary<string, XElement> _components = new Dictionary<string, XElement>();
-        readonly Dictionary<string, NAudioClip> _sounds = new Dictionary<string, NAudioClip>();
+        Dictionary<string, XElement> _components;
+        Dictionary<string, NAudioClip> _sounds;
 
         /// <summary>Reads the package XML at a Resources path, once.</summary>
         public static UIPackage AddPackage(string assetPath)
@@ -52,30 +51,20 @@ namespace FairyGUI
             {
                 return existing;
             }
-            UIPackage pkg = new UIPackage { name = pkgName };
-            foreach (XElement e in root.Elements("component"))
+            return _packages[pkgName] = new UIPackage
             {
-                pkg._components[(string)e.Attribute("name")] = e;
-            }
-            foreach (XElement e in root.Elements("sound"))
-            {
-                string sound = (string)e.Attribute("name");
-                pkg._sounds[sound] = new NAudioClip { name = sound };
-            }
-            _packages[pkgName] = pkg;
-            return pkg;
+                name = pkgName,
+                _components = root.Elements("component").ToDictionary(e => (string)e.Attribute("name")),
+                _sounds = root.Elements("sound").Select(e => (string)e.Attribute("name")).ToDictionary(n => n, n => new NAudioClip { name = n })
+            };
         }
 
         /// <summary>The asset at "ui://Package/Item" (sounds only), or null.</summary>
         public static object GetItemAssetByURL(string url)
         {
             string[] parts = url.Replace("ui://", "").Split('/');
-            if (parts.Length == 2 && _packages.TryGetValue(parts[0], out UIPackage pkg)
-                && pkg._sounds.TryGetValue(parts[1], out NAudioClip clip))
-            {
-                return clip;
-            }
-            return null;
+            return parts.Length == 2 && _packages.TryGetValue(parts[0], out UIPackage pkg)
+                && pkg._sounds.TryGetValue(parts[1], out NAudioClip clip) ? clip : null;
         }
 
         /// <summary>Builds a fresh object tree for a package component.</summary>
@@ -88,13 +77,12 @@ namespace FairyGUI
             UIObjectFactory.extensions.TryGetValue("ui://" + pkgName + "/" + resName, out Type type);
             GComponent com = type != null ? (GComponent)Activator.CreateInstance(type) : new GComponent();
             com.name = resName;
-            pkg.Fill(com, e);
-            com.ConstructFromXML(new XML(e));
+            pkg.Fill(com, e).ConstructFromXML(new XML(e));
             return com;
         }
 
         /// <summary>Adds controllers, transitions and children from a component element.</summary>
-        void Fill(GComponent com, XElement e)
+        GComponent Fill(GComponent com, XElement e)
         {
             foreach (XElement c in e.Elements())
             {
@@ -105,64 +93,40 @@ namespace FairyGUI
                 }
                 else if (tag == "transition")
                 {
-                    float duration = float.Parse((string)c.Attribute("duration"), CultureInfo.InvariantCulture);
-                    com.transitions.Add(new Transition { name = (string)c.Attribute("name"), duration = duration });
+                    com.transitions.Add(new Transition { name = (string)c.Attribute("name"), duration = (float)c.Attribute("duration") });
                 }
                 else
                 {
                     com.AddChild(CreateChild(c));
                 }
             }
+            return com;
         }
 
-        /// <summary>Builds one child element.</summary>
+        /// <summary>Builds one child element with its name, visibility, text, gears and group.</summary>
         GObject CreateChild(XElement c)
         {
-            GObject obj;
-            switch (c.Name.LocalName)
+            string src = (string)c.Attribute("src");
+            GObject obj = c.Name.LocalName switch
             {
-                case "text": obj = new GTextField(); break;
-                case "input": obj = new GTextInput(); break;
-                case "loader": obj = new GLoader(); break;
-                case "graph": obj = new GGraph(); break;
-                case "progress": obj = new GProgressBar(); break;
-                case "group": obj = new GGroup(); break;
-                case "button":
-                    obj = new GButton { mode = (string)c.Attribute("mode") == "Check" ? ButtonMode.Check : ButtonMode.Common };
-                    break;
-                case "list":
-                    obj = new GList { packageName = name, itemName = (string)c.Attribute("item") };
-                    break;
-                case "component":
-                    string src = (string)c.Attribute("src");
-                    if (src != null)
-                    {
-                        obj = CreateObject(name, src);
-                    }
-                    else
-                    {
-                        GComponent com = new GComponent();
-                        Fill(com, c);
-                        obj = com;
-                    }
-                    break;
-                default:
-                    throw new FormatException("Unknown UI element: " + c.Name.LocalName);
-            }
+                "text" => new GTextField(),
+                "input" => new GTextInput(),
+                "loader" => new GLoader(),
+                "graph" => new GGraph(),
+                "progress" => new GProgressBar(),
+                "group" => new GGroup(),
+                "button" => new GButton { checkMode = (string)c.Attribute("mode") == "Check" },
+                "list" => new GList { packageName = name, itemName = (string)c.Attribute("item") },
+                "component" when src != null => CreateObject(name, src),
+                "component" => Fill(new GComponent(), c),
+                _ => throw new FormatException("Unknown UI element: " + c.Name.LocalName)
+            };
             obj.name = (string)c.Attribute("name") ?? "";
             obj.visible = (string)c.Attribute("visible") != "false";
-            string text = (string)c.Attribute("text") ?? (string)c.Attribute("title");
-            if (text != null)
-            {
-                obj.text = text;
-            }
+            obj.text = (string)c.Attribute("text") ?? (string)c.Attribute("title") ?? obj.text;
             obj.groupName = (string)c.Attribute("group");
-            string gear = (string)c.Attribute("gear");
-            if (gear != null)
-            {
-                obj.gears = gear.Split(';').Select(g => g.Split(':')).Select(g =>
-                    (g[0], g[1].Split(',').Select(p => int.Parse(p, CultureInfo.InvariantCulture)).ToArray())).ToList();
-            }
+            obj.gears = ((string)c.Attribute("gear"))?.Split(';').Select(g => g.Split(':'))
+                .Select(g => (g[0], g[1].Split(',').Select(int.Parse).ToArray())).ToList();
             return obj;
         }
     }
@@ -197,10 +161,7 @@ namespace FairyGUI
             }
         }
 
-        void OnDestroy()
-        {
-            _ui?.Dispose();
-        }
+        void OnDestroy() => _ui?.Dispose();
     }
 }
 

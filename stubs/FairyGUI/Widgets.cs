@@ -1,4 +1,5 @@
 // Stand-in for the FairyGUI UI library: buttons, text, loaders, graphs, lists, progress bars, groups.
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
@@ -8,18 +9,12 @@ namespace FairyGUI
     /// <summary>Renders list item number index into item.</summary>
     public delegate void ListItemRenderer(int index, GObject item);
 
-    public enum ButtonMode
-    {
-        Common,
-        Check
-    }
-
     /// <summary>A button; in Check mode a click flips selected.</summary>
     public class GButton : GObject
     {
         public string title = "";
         public bool selected;
-        public ButtonMode mode;
+        internal bool checkMode;
 
         public override string text
         {
@@ -27,24 +22,14 @@ namespace FairyGUI
             set => title = value ?? "";
         }
 
-        internal override void DumpTo(string path, List<string> lines)
-        {
-            string line = path + " title=" + title;
-            if (mode == ButtonMode.Check)
-            {
-                line += " selected=" + selected;
-            }
-            lines.Add(line);
-        }
+        internal override void DumpTo(string path, List<string> lines) =>
+            lines.Add(path + " title=" + title + (checkMode ? " selected=" + selected : ""));
     }
 
     /// <summary>A text label.</summary>
     public class GTextField : GObject
     {
-        internal override void DumpTo(string path, List<string> lines)
-        {
-            lines.Add(path + " text=" + text);
-        }
+        internal override void DumpTo(string path, List<string> lines) => lines.Add(path + " text=" + text);
     }
 
     /// <summary>An editable text field.</summary>
@@ -58,12 +43,10 @@ namespace FairyGUI
         public string url = "";
         public Color color = Color.white;
 
-        internal override void DumpTo(string path, List<string> lines)
-        {
+        internal override void DumpTo(string path, List<string> lines) =>
             lines.Add(path + " url=" + url + " color=#" + Hex(color.r) + Hex(color.g) + Hex(color.b));
-        }
 
-        static string Hex(float v) => ((int)System.Math.Round(System.Math.Clamp(v, 0f, 1f) * 255)).ToString("X2");
+        static string Hex(float v) => ((int)Math.Round(Math.Clamp(v, 0f, 1f) * 255)).ToString("X2");
     }
 
     /// <summary>Holds a 3D object shown inside the UI.</summary>
@@ -86,7 +69,7 @@ namespace FairyGUI
         {
             if (_target)
             {
-                Object.Destroy(_target);
+                UnityEngine.Object.Destroy(_target);
             }
             _target = null;
         }
@@ -111,10 +94,7 @@ namespace FairyGUI
             get => _numItems;
             set
             {
-                foreach (GObject item in GetChildren())
-                {
-                    item.Dispose();
-                }
+                Array.ForEach(GetChildren(), item => item.Dispose());
                 _numItems = value;
                 for (int i = 0; i < value; i++)
                 {
@@ -142,10 +122,8 @@ namespace FairyGUI
     {
         public double value;
 
-        internal override void DumpTo(string path, List<string> lines)
-        {
+        internal override void DumpTo(string path, List<string> lines) =>
             lines.Add(path + " value=" + value.ToString(CultureInfo.InvariantCulture));
-        }
     }
 
     /// <summary>A named group; members shown only while it shows.</summary>
