@@ -60,8 +60,9 @@ static class Program
         new GameObject("GameMainUI").AddComponent<GameMainUI>();
         new GameObject("InputManager").AddComponent<InputManager>();
         GameObject music = new GameObject("VibrationManger");
-        music.AddComponent<AudioSource>();
-        music.AddComponent<VibrationManger>().Clips = new[] { Resources.Load<AudioClip>("Audio/music_menu"), Resources.Load<AudioClip>("Audio/music_battle") };
+        AudioClip[] clips = { Resources.Load<AudioClip>("Audio/music_menu"), Resources.Load<AudioClip>("Audio/music_battle") };
+        music.AddComponent<AudioSource>().clip = clips[0];
+        music.AddComponent<VibrationManger>().Clips = clips;
         GameObject ring = new GameObject("TestSize");
         for (int i = 0; i < 16; i++)
         {
