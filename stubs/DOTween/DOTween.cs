@@ -121,7 +121,7 @@ namespace DG.Tweening
                 else if (t.Step(Time.deltaTime))
                 {
                     tweens.Remove(t);
-                    t.onComplete?.Invoke();
+                    PlayerLoop.Guard(() => t.onComplete?.Invoke());
                 }
             }
         }

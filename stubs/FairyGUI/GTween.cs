@@ -28,7 +28,10 @@ namespace FairyGUI
         {
             foreach (Func<bool> step in _steps.ToArray())
             {
-                if (step())
+                // A step whose callback throws is logged and dropped.
+                bool done = true;
+                PlayerLoop.Guard(() => done = step());
+                if (done)
                 {
                     _steps.Remove(step);
                 }

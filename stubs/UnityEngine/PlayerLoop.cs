@@ -168,7 +168,7 @@ namespace UnityEngine
             return found;
         }
 
-        static void Guard(Action action)
+        internal static void Guard(Action action)
         {
             try
             {
