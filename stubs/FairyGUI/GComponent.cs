@@ -6,46 +6,70 @@ using UnityEngine;
 
 namespace FairyGUI
 {
-    /// <summary>Called when a transition has finished playing.</summary>
+    /// <summary>
+    /// Called when a transition has finished playing.
+    /// </summary>
     public delegate void PlayCompleteCallback();
 
-    /// <summary>An object holding children, controllers and transitions.</summary>
+    /// <summary>
+    /// An object holding children, controllers and transitions.
+    /// </summary>
     public class GComponent : GObject
     {
-        readonly List<GObject> _children = new List<GObject>();
+        readonly List<GObject> children = new List<GObject>();
         internal readonly List<Controller> controllers = new List<Controller>();
         internal readonly List<Transition> transitions = new List<Transition>();
 
-        public int numChildren => _children.Count;
+        public int numChildren { get { return children.Count; } }
 
-        /// <summary>Adds a child at the end, taking it from its old parent.</summary>
+        /// <summary>
+        /// Adds a child at the end, taking it from its old parent.
+        /// </summary>
         public GObject AddChild(GObject child)
         {
             child.parent?.RemoveChild(child);
-            _children.Add(child);
+            children.Add(child);
             child.parent = this;
             return child;
         }
 
-        /// <summary>Removes a child without disposing it.</summary>
+        /// <summary>
+        /// Removes a child without disposing it.
+        /// </summary>
         public void RemoveChild(GObject child)
         {
-            if (_children.Remove(child))
+            if (children.Remove(child))
             {
                 child.parent = null;
             }
         }
 
-        public GObject[] GetChildren() => _children.ToArray();
+        public GObject[] GetChildren()
+        {
+            return children.ToArray();
+        }
 
-        /// <summary>The first child with this name, or null.</summary>
-        public GObject GetChild(string name) => _children.Find(c => c.name == name);
+        /// <summary>
+        /// The first child with this name, or null.
+        /// </summary>
+        public GObject GetChild(string name)
+        {
+            return children.Find(c => c.name == name);
+        }
 
-        public Controller GetController(string name) => controllers.Find(c => c.name == name);
+        public Controller GetController(string name)
+        {
+            return controllers.Find(c => c.name == name);
+        }
 
-        public Transition GetTransition(string name) => transitions.Find(t => t.name == name);
+        public Transition GetTransition(string name)
+        {
+            return transitions.Find(t => t.name == name);
+        }
 
-        /// <summary>Called after the children exist; extensions override it.</summary>
+        /// <summary>
+        /// Called after the children exist; extensions override it.
+        /// </summary>
         public virtual void ConstructFromXML(XML cxml)
         {
         }
@@ -55,12 +79,17 @@ namespace FairyGUI
             if (!isDisposed)
             {
                 base.Dispose();
-                Array.ForEach(_children.ToArray(), c => c.Dispose());
+                Array.ForEach(children.ToArray(), c => c.Dispose());
             }
         }
 
-        /// <summary>Lists controller pages and every shown child under this path.</summary>
-        public void Dump(string path, List<string> lines) => DumpTo(path, lines);
+        /// <summary>
+        /// Lists controller pages and every shown child under this path.
+        /// </summary>
+        public void Dump(string path, List<string> lines)
+        {
+            DumpTo(path, lines);
+        }
 
         internal override void DumpTo(string path, List<string> lines)
         {
@@ -71,10 +100,12 @@ namespace FairyGUI
             DumpChildren(path, lines);
         }
 
-        /// <summary>Lists every shown child under the prefix (none for the root).</summary>
+        /// <summary>
+        /// Lists every shown child under the prefix (none for the root).
+        /// </summary>
         internal void DumpChildren(string prefix, List<string> lines)
         {
-            foreach (GObject child in _children.ToArray())
+            foreach (GObject child in children.ToArray())
             {
                 if (child.SelfShown)
                 {
@@ -84,49 +115,66 @@ namespace FairyGUI
         }
     }
 
-    /// <summary>A page switch of a component.</summary>
+    /// <summary>
+    /// A page switch of a component.
+    /// </summary>
     public class Controller
     {
         public string name;
         public int pageCount;
         public readonly EventListener onChanged = new EventListener();
-        int _selectedIndex;
+        int page;
 
-        /// <summary>The current page; onChanged fires when it changes.</summary>
+        /// <summary>
+        /// The current page; onChanged fires when it changes.
+        /// </summary>
         public int selectedIndex
         {
-            get => _selectedIndex;
+            get { return page; }
             set
             {
-                if (_selectedIndex != value)
+                if (page != value)
                 {
-                    _selectedIndex = value;
+                    page = value;
                     onChanged.Call();
                 }
             }
         }
     }
 
-    /// <summary>An animation of a component; only its duration is simulated.</summary>
+    /// <summary>
+    /// An animation of a component; only its duration is simulated.
+    /// </summary>
     public class Transition
     {
         public string name;
         public float duration;
-        int _run;
+        int lastRun;
 
-        public void Play() => Play(null);
+        public void Play()
+        {
+            Play(null);
+        }
 
-        /// <summary>Plays backwards; takes the same time.</summary>
-        public void PlayReverse() => Play(null);
+        /// <summary>
+        /// Plays backwards; takes the same time.
+        /// </summary>
+        public void PlayReverse()
+        {
+            Play(null);
+        }
 
-        /// <summary>Plays; onComplete runs once the duration has passed. A new run replaces one still playing.</summary>
+        /// <summary>
+        /// Plays; onComplete runs once the duration has passed. A new run replaces one still
+        /// playing.
+        /// </summary>
         public void Play(PlayCompleteCallback onComplete)
         {
-            int run = ++_run;
+            int run = ++lastRun;
             float start = Time.time;
             UpdateLoop.Add(() =>
             {
-                if (run != _run)
+                if (run != lastRun)
                 {
                     return true;
                 }

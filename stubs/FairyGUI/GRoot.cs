@@ -4,7 +4,9 @@ using System.Collections.Generic;
 
 namespace FairyGUI
 {
-    /// <summary>Screen scaling settings.</summary>
+    /// <summary>
+    /// Screen scaling settings.
+    /// </summary>
     public static class UIContentScaler
     {
         public enum ScreenMatchMode
@@ -13,12 +15,17 @@ namespace FairyGUI
         }
     }
 
-    /// <summary>The top of the UI tree; a fresh one replaces a disposed one.</summary>
+    /// <summary>
+    /// The top of the UI tree; a fresh one replaces a disposed one.
+    /// </summary>
     public class GRoot : GComponent
     {
-        static GRoot _inst;
+        static GRoot instance;
 
-        public static GRoot inst => _inst != null && !_inst.isDisposed ? _inst : (_inst = new GRoot());
+        public static GRoot inst
+        {
+            get { return instance != null && !instance.isDisposed ? instance : (instance = new GRoot()); }
+        }
 
         GRoot()
         {
@@ -27,14 +34,19 @@ namespace FairyGUI
             height = 1920;
         }
 
-        /// <summary>Sets the root size to the design size.</summary>
+        /// <summary>
+        /// Sets the root size to the design size.
+        /// </summary>
         public void SetContentScaleFactor(int designResolutionX, int designResolutionY, UIContentScaler.ScreenMatchMode screenMatchMode)
         {
             width = designResolutionX;
             height = designResolutionY;
         }
 
-        /// <summary>The shown object at a path like "MainUI/battle/txt_pipei", or null; a window gives its content pane.</summary>
+        /// <summary>
+        /// The shown object at a path like "MainUI/battle/txt_pipei", or null; a window gives its
+        /// content pane.
+        /// </summary>
         public GObject FindPath(string path)
         {
             string[] parts = path.Split('/');
@@ -47,28 +59,37 @@ namespace FairyGUI
             return found != null && found.IsVisibleOnScreen ? found : null;
         }
 
-        /// <summary>One line per shown text, title, loader, progress bar and controller page.</summary>
-        public void Dump(List<string> lines) => DumpChildren(null, lines);
+        /// <summary>
+        /// One line per shown text, title, loader, progress bar and controller page.
+        /// </summary>
+        public void Dump(List<string> lines)
+        {
+            DumpChildren(null, lines);
+        }
     }
 
-    /// <summary>A component shown on the root with a content pane.</summary>
+    /// <summary>
+    /// A component shown on the root with a content pane.
+    /// </summary>
     public class Window : GComponent
     {
-        GComponent _contentPane;
-        bool _inited;
-        bool _updating;
+        GComponent pane;
+        bool inited;
+        bool updating;
 
-        /// <summary>Adds the pane as the only content and takes its name.</summary>
+        /// <summary>
+        /// Adds the pane as the only content and takes its name.
+        /// </summary>
         public GComponent contentPane
         {
-            get => _contentPane;
+            get { return pane; }
             set
             {
-                if (_contentPane != null)
+                if (pane != null)
                 {
-                    RemoveChild(_contentPane);
+                    RemoveChild(pane);
                 }
-                _contentPane = value;
+                pane = value;
                 if (value != null)
                 {
                     AddChild(value);
@@ -77,20 +98,24 @@ namespace FairyGUI
             }
         }
 
-        /// <summary>Shown while it is a child of the root.</summary>
-        public bool isShowing => parent != null && parent == GRoot.inst;
+        /// <summary>
+        /// Shown while it is a child of the root.
+        /// </summary>
+        public bool isShowing { get { return parent != null && parent == GRoot.inst; } }
 
-        /// <summary>Runs OnInit the first time, adds the window to the root, then OnShown; a
-        /// window already showing stays as it is.</summary>
+        /// <summary>
+        /// Runs OnInit the first time, adds the window to the root, then OnShown; a window
+        /// already showing stays as it is.
+        /// </summary>
         public void Show()
         {
             if (isShowing)
             {
                 return;
             }
-            if (!_inited)
+            if (!inited)
             {
-                _inited = true;
+                inited = true;
                 OnInit();
             }
             if (!isShowing)
@@ -98,14 +123,14 @@ namespace FairyGUI
                 GRoot.inst.AddChild(this);
             }
             OnShown();
-            if (!_updating)
+            if (!updating)
             {
-                _updating = true;
+                updating = true;
                 UpdateLoop.Add(() =>
                 {
                     if (!isShowing)
                     {
-                        _updating = false;
+                        updating = false;
                         return true;
                     }
                     OnUpdate();
@@ -114,7 +139,9 @@ namespace FairyGUI
             }
         }
 
-        /// <summary>Removes the window from the root, then OnHide.</summary>
+        /// <summary>
+        /// Removes the window from the root, then OnHide.
+        /// </summary>
         public void Hide()
         {
             if (isShowing)
@@ -142,9 +169,9 @@ namespace FairyGUI
 
         internal override void DumpTo(string path, List<string> lines)
         {
-            if (_contentPane?.SelfShown == true)
+            if (pane?.SelfShown == true)
             {
-                _contentPane.DumpTo(path, lines);
+                pane.DumpTo(path, lines);
             }
         }
     }

@@ -8,36 +8,49 @@ using UnityEngine;
 
 namespace FairyGUI
 {
-    /// <summary>A sound item of a package.</summary>
+    /// <summary>
+    /// A sound item of a package.
+    /// </summary>
     public class NAudioClip
     {
         public string name;
     }
 
-    /// <summary>Global UI settings.</summary>
+    /// <summary>
+    /// Global UI settings.
+    /// </summary>
     public static class UIConfig
     {
         public static NAudioClip buttonSound;
     }
 
-    /// <summary>Registers classes to build for package components.</summary>
+    /// <summary>
+    /// Registers classes to build for package components.
+    /// </summary>
     public static class UIObjectFactory
     {
         internal static readonly Dictionary<string, Type> extensions = new Dictionary<string, Type>();
 
-        public static void SetPackageItemExtension(string url, Type type) => extensions[url] = type;
+        public static void SetPackageItemExtension(string url, Type type)
+        {
+            extensions[url] = type;
+        }
     }
 
-    /// <summary>A UI package: components and sounds from a Resources XML file.</summary>
+    /// <summary>
+    /// A UI package: components and sounds from a Resources XML file.
+    /// </summary>
     public class UIPackage
     {
-        static readonly Dictionary<string, UIPackage> _packages = new Dictionary<string, UIPackage>();
+        static readonly Dictionary<string, UIPackage> packages = new Dictionary<string, UIPackage>();
 
         public string name;
-        Dictionary<string, XElement> _components;
-        Dictionary<string, NAudioClip> _sounds;
+        Dictionary<string, XElement> components;
+        Dictionary<string, NAudioClip> sounds;
 
-        /// <summary>Reads the package XML at a Resources path, once.</summary>
+        /// <summary>
+        /// Reads the package XML at a Resources path, once.
+        /// </summary>
         public static UIPackage AddPackage(string assetPath)
         {
             TextAsset asset = Resources.Load<TextAsset>(assetPath);
@@ -47,30 +60,34 @@ namespace FairyGUI
             }
             XElement root = XDocument.Parse(asset.text).Root;
             string pkgName = (string)root.Attribute("name");
-            if (_packages.TryGetValue(pkgName, out UIPackage existing))
+            if (packages.TryGetValue(pkgName, out UIPackage existing))
             {
                 return existing;
             }
-            return _packages[pkgName] = new UIPackage
+            return packages[pkgName] = new UIPackage
             {
                 name = pkgName,
-                _components = root.Elements("component").ToDictionary(e => (string)e.Attribute("name")),
-                _sounds = root.Elements("sound").Select(e => (string)e.Attribute("name")).ToDictionary(n => n, n => new NAudioClip { name = n })
+                components = root.Elements("component").ToDictionary(e => (string)e.Attribute("name")),
+                sounds = root.Elements("sound").Select(e => (string)e.Attribute("name")).ToDictionary(n => n, n => new NAudioClip { name = n })
             };
         }
 
-        /// <summary>The asset at "ui://Package/Item" (sounds only), or null.</summary>
+        /// <summary>
+        /// The asset at "ui://Package/Item" (sounds only), or null.
+        /// </summary>
         public static object GetItemAssetByURL(string url)
         {
             string[] parts = url.Replace("ui://", "").Split('/');
-            return parts.Length == 2 && _packages.TryGetValue(parts[0], out UIPackage pkg)
-                && pkg._sounds.TryGetValue(parts[1], out NAudioClip clip) ? clip : null;
+            return parts.Length == 2 && packages.TryGetValue(parts[0], out UIPackage pkg)
+                && pkg.sounds.TryGetValue(parts[1], out NAudioClip clip) ? clip : null;
         }
 
-        /// <summary>Builds a fresh object tree for a package component.</summary>
+        /// <summary>
+        /// Builds a fresh object tree for a package component.
+        /// </summary>
         public static GObject CreateObject(string pkgName, string resName)
         {
-            if (!_packages.TryGetValue(pkgName ?? "", out UIPackage pkg) || !pkg._components.TryGetValue(resName ?? "", out XElement e))
+            if (!packages.TryGetValue(pkgName ?? "", out UIPackage pkg) || !pkg.components.TryGetValue(resName ?? "", out XElement e))
             {
                 throw new ArgumentException("UI component not found: " + pkgName + "/" + resName);
             }
@@ -81,7 +98,9 @@ namespace FairyGUI
             return com;
         }
 
-        /// <summary>Adds controllers, transitions and children from a component element.</summary>
+        /// <summary>
+        /// Adds controllers, transitions and children from a component element.
+        /// </summary>
         GComponent Fill(GComponent com, XElement e)
         {
             foreach (XElement c in e.Elements())
@@ -103,7 +122,9 @@ namespace FairyGUI
             return com;
         }
 
-        /// <summary>Builds one child element with its name, visibility, text, gears and group.</summary>
+        /// <summary>
+        /// Builds one child element with its name, visibility, text, gears and group.
+        /// </summary>
         GObject CreateChild(XElement c)
         {
             string src = (string)c.Attribute("src");
@@ -131,7 +152,9 @@ namespace FairyGUI
         }
     }
 
-    /// <summary>Display settings of a UIPanel.</summary>
+    /// <summary>
+    /// Display settings of a UIPanel.
+    /// </summary>
     public class Container
     {
         public RenderMode renderMode;
@@ -139,44 +162,61 @@ namespace FairyGUI
         public float rotationX;
     }
 
-    /// <summary>Shows a package component on a GameObject, e.g. a head bar.</summary>
+    /// <summary>
+    /// Shows a package component on a GameObject, e.g. a head bar.
+    /// </summary>
     public class UIPanel : MonoBehaviour
     {
         public string packageName;
         public string componentName;
         public Container container = new Container();
-        GComponent _ui;
+        GComponent view;
 
-        /// <summary>Built from the package on first access.</summary>
+        /// <summary>
+        /// Built from the package on first access.
+        /// </summary>
         public GComponent ui
         {
             get
             {
-                if (_ui == null && packageName != null && componentName != null)
+                if (view == null && packageName != null && componentName != null)
                 {
-                    _ui = UIPackage.CreateObject(packageName, componentName).asCom;
-                    _ui.ownerPanel = this;
+                    view = UIPackage.CreateObject(packageName, componentName).asCom;
+                    view.ownerPanel = this;
                 }
-                return _ui;
+                return view;
             }
         }
 
-        void OnDestroy() => _ui?.Dispose();
+        void OnDestroy()
+        {
+            view?.Dispose();
+        }
     }
 }
 
 namespace FairyGUI.Utils
 {
-    /// <summary>An element of the package XML.</summary>
+    /// <summary>
+    /// An element of the package XML.
+    /// </summary>
     public class XML
     {
-        readonly XElement _element;
+        readonly XElement element;
 
-        public XML(XElement element) => _element = element;
+        public XML(XElement element)
+        {
+            this.element = element;
+        }
 
-        public string name => _element.Name.LocalName;
+        public string name { get { return element.Name.LocalName; } }
 
-        /// <summary>An attribute value, or null.</summary>
-        public string GetAttribute(string attrName) => (string)_element.Attribute(attrName);
+        /// <summary>
+        /// An attribute value, or null.
+        /// </summary>
+        public string GetAttribute(string attrName)
+        {
+            return (string)element.Attribute(attrName);
+        }
     }
 }
