@@ -135,11 +135,12 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool loop;
-        public bool isPlaying { get; private set; }
 
+        /// <summary>
+        /// Nothing is drawn here.
+        /// </summary>
         public void Play()
         {
-            isPlaying = true;
         }
     }
 
