@@ -18,7 +18,7 @@ static class Program
     {
         SceneManager.AddScene("Start", BuildStart);
         SceneManager.AddScene("Battle", BuildBattle);
-        SceneManager.AddScene("AR", () => Debug.Log("host: scene AR"));
+        SceneManager.AddScene("AR", BuildAR);
         SceneManager.LoadScene(0);
         // The splash holds the start scene for 2.5 s; the battle scene's Start runs a frame later.
         Frames(3f);
@@ -77,6 +77,16 @@ static class Program
         UiButton(test, "btn_battle").onClick.AddListener(t.OnBattle);
         Tester(typeof(TestApply));
         Tester(typeof(TestApplyScenePlayer));
+    }
+
+    /// <summary>
+    /// AR holds only the way back: a Test object with btn_battle, as the battle scene's.
+    /// </summary>
+    static void BuildAR()
+    {
+        Debug.Log("host: scene AR");
+        GameObject test = new GameObject("Test");
+        UiButton(test, "btn_battle").onClick.AddListener(test.AddComponent<Test>().OnBattle);
     }
 
     static float Ring(Func<double, double> f, int i)
@@ -149,6 +159,7 @@ static class Program
                     Input.SetMouse(true, ScreenCentre);
                     PlayerLoop.RunFrame();
                     Input.SetMouse(false, ScreenCentre);
+                    PlayerLoop.RunFrame();
                     target.FireClick();
                     PlayerLoop.RunFrame();
                     return null;

@@ -51,9 +51,12 @@ public class BattleTests
     [Fact]
     public void DraggingMovesThePlayerAndTheReleaseKeepsItMoving()
     {
-        string output = new Game().Run(Script(Start, new[] { "objects", "drag 200 0", "objects", "wait 1", "objects" }));
+        string output = new Game().Run(Script(Start, new[] { "objects", "drag 200 0", "objects", "wait 1", "objects",
+            "hit Player plane", "click FailedUI/btn_ads", "objects", "wait 1", "objects" }));
         Assert.True(X(output, 1) > X(output, 0) + 0.2f);
         Assert.True(X(output, 2) > X(output, 1) + 0.2f);
+        // The revive tap's release is over before the rebuilt top's first frame: it stays put.
+        Assert.Equal(X(output, 3), X(output, 4));
     }
 
     [Fact]

@@ -51,7 +51,9 @@ public class DebugTests
         Assert.Equal(new[] { 4.5f, 1.25f, 5f, 3.5f }, new[] {
             F(g, "floats", "player_enemy_li"), F(g, "floats", "enemy_player_li"), F(g, "ints", "enemy_number"), F(g, "floats", "scene_size") });
 
-        g.Run(A + "btn_peizhi", A + "peizhi_UI/btn_reset", S + "btn_peizhi", S + "peizhi_UI/btn_reset");
+        o = g.Run(A + "btn_peizhi", "input TestApply/peizhi_UI/txt_diren abc", A + "peizhi_UI/btn_apply", A + "peizhi_UI/btn_reset",
+            S + "btn_peizhi", S + "peizhi_UI/btn_reset");
+        Assert.Contains("Error: FormatException", Game.After(o, A + "peizhi_UI/btn_apply"));
         Assert.Equal(new[] { 3.12f, 2.1f, 1f, 2f }, new[] {
             F(g, "floats", "player_enemy_li"), F(g, "floats", "enemy_player_li"), F(g, "ints", "enemy_number"), F(g, "floats", "scene_size") });
     }
@@ -65,15 +67,12 @@ public class DebugTests
     [Fact]
     public void TestButtonsSwitchToArAndReloadBattle()
     {
-        Game g = new Game();
-        string o = g.Run("press Test/btn_open", "ui", "objects");
+        string o = new Game().Run("press Test/btn_open", "ui", "objects", "press Test/btn_battle", "wait 0.1", "ui");
         Assert.Contains("host: scene AR", Game.After(o, "press Test/btn_open"));
         Assert.Equal("> ui\n", Game.After(o, "ui"));
-        Assert.Equal("> objects\nAdsManager tag=Untagged pos=(0.00, 0.00, 0.00) scale=(1.00, 1.00, 1.00)\n", Game.After(o, "objects"));
-
-        o = g.Run("press Test/btn_battle", "wait 0.1", "ui");
+        Assert.DoesNotContain("Main Camera", Game.After(o, "objects"));
         Assert.Contains("host: scene Battle", Game.After(o, "press Test/btn_battle"));
-        Assert.Contains("MainUI/btn_game ", Game.After(o, "ui"));
+        Assert.Contains("MainUI/btn_game ", Game.After(o, "ui", 1));
     }
 
     [Collection("engine")]

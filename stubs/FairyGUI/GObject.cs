@@ -128,7 +128,7 @@ namespace FairyGUI
             {
                 button.selected = !button.selected;
             }
-            clickListener?.Call();
+            PlayerLoop.Guard(() => clickListener?.Call());
         }
 
         /// <summary>

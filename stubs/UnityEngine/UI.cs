@@ -19,7 +19,7 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction call in listeners.ToArray())
             {
-                call();
+                PlayerLoop.Guard(() => call());
             }
         }
     }
