@@ -40,11 +40,11 @@ namespace FairyGUI
         }
 
         /// <summary>
-        /// Runs every handler, in the order added.
+        /// Runs every handler, in the order added; one that throws is logged and the rest still run.
         /// </summary>
         public void Call()
         {
-            Array.ForEach(handlers.ToArray(), h => h());
+            Array.ForEach(handlers.ToArray(), h => PlayerLoop.Guard(() => h()));
         }
     }
 
@@ -128,7 +128,7 @@ namespace FairyGUI
             {
                 button.selected = !button.selected;
             }
-            PlayerLoop.Guard(() => clickListener?.Call());
+            clickListener?.Call();
         }
 
         /// <summary>
