@@ -54,7 +54,7 @@ public class MoveEnemy : MonoBehaviour
         if (isMove && InputManager.GetInstance().isBattle)
         {
             // A new speed-based tween is started every frame while moving; each collision kills
-            // them with DOTween.KillAll.
+            // this enemy's with DOTween.Kill.
             transform.DOMove(tar_vec, 0.2f).SetSpeedBased(true);
             if (Vector3.Distance(tar_vec, transform.position) <= 0.5f)
             {
@@ -81,8 +81,8 @@ public class MoveEnemy : MonoBehaviour
                 // Marks the last hit as coming from the player, so a later fall counts as a player
                 // kill.
                 enemy_or_player = 1;
-                // Kills every active tween in the game, not only this enemy's.
-                DOTween.KillAll();
+                // Kills only this enemy's tweens; other enemies' delayed calls still run.
+                DOTween.Kill(transform);
                 // This local shadows the field; the field is set before y is zeroed, so it keeps
                 // the vertical part.
                 Vector3 Direction = this.transform.position - collision.contacts[0].point;
@@ -116,7 +116,7 @@ public class MoveEnemy : MonoBehaviour
             {
  
                 enemy_or_player = 0;
-                DOTween.KillAll();
+                DOTween.Kill(transform);
                 Direction = this.transform.position - collision.contacts[0].point;
                 Direction.y = 0;
                 float num = 1.3f; 
@@ -196,7 +196,7 @@ public class MoveEnemy : MonoBehaviour
         {
             // Disabling the collider keeps later contacts from counting this enemy again.
             GetComponent<SphereCollider>().enabled = false;
-            DOTween.KillAll(transform);
+            DOTween.Kill(transform);
             // Pushes outward from the world origin, treated as arena center.
             Direction = this.transform.position - Vector3.zero;
             Direction.y = 0;

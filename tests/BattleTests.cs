@@ -9,10 +9,10 @@ public class BattleTests
     static string[] Script(params string[][] parts) => parts.SelectMany(p => p).ToArray();
 
     /// <summary>
-    /// x of the first object with this tag in the n-th `objects` listing.
+    /// x of the nth object with this tag in the n-th `objects` listing.
     /// </summary>
-    static float X(string output, int listing, string tag = "Player") =>
-        float.Parse(Regex.Match(Game.After(output, "objects", listing), "tag=" + tag + @" pos=\(([-\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture);
+    static float X(string output, int listing, string tag = "Player", int nth = 0) =>
+        float.Parse(Regex.Matches(Game.After(output, "objects", listing), "tag=" + tag + @" pos=\(([-\d.]+),")[nth].Groups[1].Value, CultureInfo.InvariantCulture);
 
     [Fact]
     public void RenameIsFreeOnceThenAsksForAnAdAndAnUnchangedNameDoesNothing()
@@ -71,6 +71,13 @@ public class BattleTests
         Assert.Matches(@"tag=Player pos=\S+ \S+ \S+ scale=\(1\.85,", Game.After(output, "objects", 2));
         Assert.Contains("BattleUI/txt_jisha text=击杀：1", Game.After(output, "ui", 1));
         Assert.Contains("BattleUI/txt_duishou text=敌人：1", Game.After(output, "ui", 1));
+
+        // A contact stops only the touched enemy's tweens: another neither jumps to its waypoint
+        // nor loses the delayed call that hides it once thrown over the wall.
+        output = new Game().Set("Player_level", 3).Run("seed 1", "click MainUI/btn_game", "wait 8", "objects",
+            "trigger enemy#0 weiqiang", "objects", "wait 1", "hit enemy#1 weiqiang", "hit enemy#0 Player", "wait 0.5", "objects");
+        Assert.True(Math.Abs(X(output, 1, "enemy", 1) - X(output, 0, "enemy", 1)) < 0.1f, "the other enemy keeps to its path");
+        Assert.Single(Regex.Matches(Game.After(output, "objects", 2), "tag=enemy"));
     }
 
     [Fact]

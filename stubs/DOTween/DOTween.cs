@@ -86,24 +86,17 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Kills every tween; with complete, each first lands on its end value and calls back.
+        /// Kills the tweens of this target, where they stand.
         /// </summary>
-        public static int KillAll(bool complete = false)
+        public static int Kill(object target)
         {
-            Tween[] all = tweens.ToArray();
-            tweens.Clear();
-            foreach (Tween t in all)
+            List<Tween> mine = tweens.FindAll(t => t.target == target);
+            foreach (Tween t in mine)
             {
                 t.killed = true;
-                if (complete)
-                {
-                    t.started = true;
-                    t.duration = 0;
-                    t.Step(0);
-                    t.onComplete?.Invoke();
-                }
+                tweens.Remove(t);
             }
-            return all.Length;
+            return mine.Count;
         }
 
         static void Tick()
