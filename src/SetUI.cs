@@ -63,7 +63,9 @@ public class SetUI : Window
 
     protected override void OnShown()
     {
-
+        // The switches show the saved state: selected means off.
+        contentPane.GetChild("btn_shengying").asButton.selected = PlayerPrefs.GetInt(PlayerDataInfo.data_audio_state) == 0;
+        contentPane.GetChild("btn_zhengdong").asButton.selected = PlayerPrefs.GetInt(PlayerDataInfo.data_vibration_state) == 0;
     }
 
     public void OnDiglog(string str)

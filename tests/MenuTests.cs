@@ -133,6 +133,12 @@ public class MenuTests
         Assert.Equal(0, Saved(game, "data_audio_state"));
         Assert.DoesNotContain("music_battle", Game.After(off, "click MainUI/btn_game"));
         Assert.DoesNotContain("NiceVibrations", Game.After(off, "hit enemy#0 Player"));
+        // The next session's switches show the saved state, so the first press turns sound back on.
+        string next = game.Run("click MainUI/btn_set", "ui", "click SetUI/btn_shengying");
+        Assert.Contains("SetUI/btn_shengying title= selected=True", Game.After(next, "ui"));
+        Assert.Contains("SetUI/btn_zhengdong title= selected=True", Game.After(next, "ui"));
+        Assert.Contains("VibrationManger plays music_menu", Game.After(next, "click SetUI/btn_shengying"));
+        Assert.Equal(1, Saved(game, "data_audio_state"));
     }
 
     [Fact]
