@@ -21,7 +21,7 @@ public class AdsManager : MonoBehaviour
     {
         Instance = this;
         // Initialisation is asynchronous; the splash and the first scene load only happen in the
-        // callback, so scene 1 never loads if ads are disabled.
+        // callback.
         FancyMob.Init(OnFancyMobInitialized);
         DontDestroyOnLoad(this.gameObject);
         if (!PlayerPrefs.HasKey("enemy_number"))
@@ -120,15 +120,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public void UI_HideBanner()
     {
-        // Hiding is skipped whenever no banner is available to show, even if one is on screen.
-        if (FancyMob.IsBannerAdAvailable())
-        {
-            FancyMob.HideBannerAd();
-        }
-        else
-        {
-            Debug.Log("广告不可用");
-        }
+        FancyMob.HideBannerAd();
 
     }
     /// <summary>
@@ -214,6 +206,7 @@ public class AdsManager : MonoBehaviour
         else
         {
             Debug.LogWarning("广告服务未开启");
+            StartCoroutine(OnOpenScene(2.5f));
         }
     }
 
