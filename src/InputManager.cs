@@ -43,6 +43,8 @@ public class InputManager : MonoBehaviour
             if (Input.GetMouseButtonDown(0))
             {
                 startPosition = Input.mousePosition;
+                // A tap without a drag pushes nothing on release.
+                Direction = Vector3.zero;
             }
             else if (Input.GetMouseButton(0))
             {

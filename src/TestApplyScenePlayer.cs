@@ -63,11 +63,11 @@ public class TestApplyScenePlayer : MonoBehaviour
             PlayerLI(-0.1f);
         });
 
-        // Reset saves defaults but does not refresh the text boxes, so they show old values until
-        // the next button press.
+        // Reset saves defaults and shows them in the text boxes.
         btn_reset.onClick.AddListener(() => {
             PlayerPrefs.SetInt("enemy_number", 1);
             PlayerPrefs.SetFloat("scene_size", 2f);
+            ValueTest();
         });
 
         btn_peizhi.onClick.AddListener(() => {
