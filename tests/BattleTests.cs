@@ -9,7 +9,7 @@ public class BattleTests
     static string[] Script(params string[][] parts) => parts.SelectMany(p => p).ToArray();
 
     /// <summary>
-    /// x of the nth object with this tag in the n-th `objects` listing.
+    /// x of the object number nth (from 0) with this tag in the listing-th `objects` listing.
     /// </summary>
     static float X(string output, int listing, string tag = "Player", int nth = 0) =>
         float.Parse(Regex.Matches(Game.After(output, "objects", listing), "tag=" + tag + @" pos=\(([-\d.]+),")[nth].Groups[1].Value, CultureInfo.InvariantCulture);
