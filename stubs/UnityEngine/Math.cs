@@ -116,7 +116,6 @@ namespace UnityEngine
             get
             {
                 Vector3 f = this * Vector3.forward;
-                Vector3 u = this * Vector3.up;
                 float ex = (float)(Math.Asin(Math.Clamp(-f.y, -1f, 1f)) * 180 / Math.PI);
                 float ey = (float)(Math.Atan2(f.x, f.z) * 180 / Math.PI);
                 Quaternion rest = Inverse(Axis(0, 1, 0, ey) * Axis(1, 0, 0, ex)) * this;

@@ -118,8 +118,8 @@ namespace UnityEngine
             }
             Vector3 point = (a.transform.position + b.transform.position) * 0.5f;
             Component[] onA = a.components.ToArray(), onB = b.components.ToArray();
-            object forA = collision ? new Collision(cb, point) : (object)cb;
-            object forB = collision ? new Collision(ca, point) : (object)ca;
+            object forA = collision ? new Collision(cb, point) : cb;
+            object forB = collision ? new Collision(ca, point) : ca;
             foreach (Component c in onA)
             {
                 Send(c, message, forA);
