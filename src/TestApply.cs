@@ -14,8 +14,7 @@ public class TestApply : MonoBehaviour {
     public Button btn_reset;
 
     /// <summary>
-    /// These fields are not read; the live values are the PlayerPrefs keys, whose defaults 3.12 and
-    /// 2.1 are repeated in Awake and the reset button.
+    /// Defaults that Awake and the reset button save; the live values are the PlayerPrefs keys.
     /// </summary>
     private float player_enemy_li = 3.12f;
     [Header("我撞击敌人的力")]
@@ -37,12 +36,12 @@ public class TestApply : MonoBehaviour {
         // would return 0.
         if (!PlayerPrefs.HasKey("player_enemy_li"))
         {
-            PlayerPrefs.SetFloat("player_enemy_li", 3.12f);
+            PlayerPrefs.SetFloat("player_enemy_li", player_enemy_li);
         }
 
         if (!PlayerPrefs.HasKey("enemy_player_li"))
         {
-            PlayerPrefs.SetFloat("enemy_player_li", 2.1f);
+            PlayerPrefs.SetFloat("enemy_player_li", enemy_player_li);
         }
             
     }
@@ -71,8 +70,8 @@ public class TestApply : MonoBehaviour {
         });
 
         btn_reset.onClick.AddListener(()=>{
-            PlayerPrefs.SetFloat("player_enemy_li", 3.12f);
-            PlayerPrefs.SetFloat("enemy_player_li", 2.1f);
+            PlayerPrefs.SetFloat("player_enemy_li", player_enemy_li);
+            PlayerPrefs.SetFloat("enemy_player_li", enemy_player_li);
             ValueTest();
         });
 

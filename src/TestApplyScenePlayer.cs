@@ -15,8 +15,8 @@ public class TestApplyScenePlayer : MonoBehaviour
     public Button btn_reset;
 
     /// <summary>
-    /// Unused; defaults for enemy_number and scene_size are seeded by AdsManager.Awake, which must
-    /// run before this Start reads them.
+    /// Defaults that the reset button saves. AdsManager.Awake seeds the keys with the same values,
+    /// and must run before this Start reads them.
     /// </summary>
     private int enemy_number = 1;
     [Header("敌人个数")]
@@ -50,23 +50,23 @@ public class TestApplyScenePlayer : MonoBehaviour
         });
 
         btn_d_add.onClick.AddListener(() => {
-            EnemyLi(1);
+            EnemyNumber(1);
         });
         btn_d_jian.onClick.AddListener(() => {
-            EnemyLi(-1);
+            EnemyNumber(-1);
         });
 
         btn_p_add.onClick.AddListener(() => {
-            PlayerLI(0.1f);
+            SceneSize(0.1f);
         });
         btn_p_jian.onClick.AddListener(() => {
-            PlayerLI(-0.1f);
+            SceneSize(-0.1f);
         });
 
         // Reset saves defaults and shows them in the text boxes.
         btn_reset.onClick.AddListener(() => {
-            PlayerPrefs.SetInt("enemy_number", 1);
-            PlayerPrefs.SetFloat("scene_size", 2f);
+            PlayerPrefs.SetInt("enemy_number", enemy_number);
+            PlayerPrefs.SetFloat("scene_size", scene_size);
             ValueTest();
         });
 
@@ -85,7 +85,7 @@ public class TestApplyScenePlayer : MonoBehaviour
         txt_player.text = PlayerPrefs.GetFloat("scene_size").ToString();
     }
 
-    private void EnemyLi(int _f)
+    private void EnemyNumber(int _f)
     {
         // No lower bound, so the enemy count can go to zero or negative.
         int b = PlayerPrefs.GetInt("enemy_number") + _f;
@@ -93,7 +93,7 @@ public class TestApplyScenePlayer : MonoBehaviour
         ValueTest();
     }
 
-    private void PlayerLI(float _f)
+    private void SceneSize(float _f)
     {
         float b = PlayerPrefs.GetFloat("scene_size") + _f;
         // Arena size is clamped to at least 2 on the buttons only; OnApply saves whatever was
