@@ -557,7 +557,7 @@ public class GameMainUI :MonoBehaviour{
 
     }
 
-    public GameObject efffects;
+    public GameObject effects;
     /// <summary>
     /// 播放粒子特效 true-表示玩家的 false-表示对手的
     /// </summary>
@@ -566,22 +566,22 @@ public class GameMainUI :MonoBehaviour{
     {
         // The effect is a child of the player. When OnPlayer destroys the player, this reference
         // reads as null and the effect is rebuilt on the new player.
-        if (efffects==null)
+        if (effects==null)
         {
-            efffects = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Effect/shengji_li"));
-            efffects.transform.SetParent(player.transform);
-            efffects.transform.localPosition = Vector3.zero;
-            efffects.SetActive(false);
+            effects = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Effect/shengji_li"));
+            effects.transform.SetParent(player.transform);
+            effects.transform.localPosition = Vector3.zero;
+            effects.SetActive(false);
         }
 
         if (isplayer)
         {
-            if (!efffects.activeSelf)
+            if (!effects.activeSelf)
             {
-                efffects.SetActive(true);
+                effects.SetActive(true);
             }
             
-            efffects.GetComponent<ParticleSystem>().Play();
+            effects.GetComponent<ParticleSystem>().Play();
             // The effect's transition is started together with the player's particles.
             BattleUI.t0.Play();
         }
@@ -800,7 +800,7 @@ public class GameMainUI :MonoBehaviour{
         gcom_main_ui.GetChild("tu_icon").asLoader.url = "ui://TuoLuo/tl" + PlayerPrefs.GetInt(DataInfos.TuoLuoSelect);
         OnTuoLuoInfo(PlayerPrefs.GetInt(DataInfos.TuoLuoSelect));
         // Destroying the old player also removes its children: head bar, trail, skill effect and
-        // efffects.
+        // level-up effect.
         if(player){
             Destroy(player);
         }

@@ -8,11 +8,11 @@ public class RotateVector3 : MonoBehaviour
 {
     Vector3 vec;
     public GameObject animator;
-    bool isratate;
+    bool isRotate;
     float ani_time;
     void Start()
     {
-        isratate = false;
+        isRotate = false;
         vec = new Vector3(20,0,0);
         if (animator.GetComponent<Animator>())
         {
@@ -28,12 +28,12 @@ public class RotateVector3 : MonoBehaviour
         if (animator.GetComponent<Animator>())
         {
             animator.GetComponent<Animator>().enabled = false;
-            isratate = true;
+            isRotate = true;
         }
     }
     void Update()
     {
-        if (isratate)
+        if (isRotate)
         {
             transform.Rotate(vec, Space.Self);
         }

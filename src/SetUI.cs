@@ -68,7 +68,7 @@ public class SetUI : Window
         contentPane.GetChild("btn_zhengdong").asButton.selected = PlayerPrefs.GetInt(PlayerDataInfo.data_vibration_state) == 0;
     }
 
-    public void OnDiglog(string str)
+    public void OnDialog(string str)
     {
 
     }

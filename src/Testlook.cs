@@ -11,7 +11,7 @@ public class Testlook : MonoBehaviour
     public int rotateSpeed;
 
     private Transform mytransform;
-    public bool isCllision;
+    public bool isCollision;
 
     void Awake()
     {
@@ -32,7 +32,7 @@ public class Testlook : MonoBehaviour
         mytransform.rotation = Quaternion.Slerp(mytransform.rotation, Quaternion.LookRotation(dir), rotateSpeed * Time.deltaTime);
 
         // Forward chasing pauses while the bounce-back tween runs.
-        if (!isCllision)
+        if (!isCollision)
         {
             mytransform.position += mytransform.forward * moveSpeed * Time.deltaTime;
 
@@ -42,11 +42,11 @@ public class Testlook : MonoBehaviour
     private void OnCollisionEnter(Collision other)
     {
         var dir1 = transform.position - other.contacts[0].point;
-        isCllision = true;
+        isCollision = true;
         Vector3 newm = transform.position + dir1.normalized*2;
         Debug.Log("*******other***************"+ newm);
         transform.DOMove(newm, 0.3f).OnComplete(()=> {
-            isCllision = false;
+            isCollision = false;
         });
     }
 }

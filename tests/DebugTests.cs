@@ -139,10 +139,10 @@ public class DebugTests
             // Contact point (6.5, 0, 0): a 0.3 s tween back to (1, 0, 0), chasing paused until it ends (9 frames).
             PlayerLoop.DeliverCollision(go, player);
             Frames(1);
-            bool paused = look.isCllision;
+            bool paused = look.isCollision;
             Frames(8);
             Vector3 back = go.transform.position;
-            bool resumed = !look.isCllision;
+            bool resumed = !look.isCollision;
             GameObject.Destroy(player); GameObject.Destroy(go);
             Assert.Equal(new[] { 3f, 0f, 0f }, new[] { walked.x, walked.y, walked.z }, new Tolerance());
             Assert.True(paused && resumed);
