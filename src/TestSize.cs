@@ -27,8 +27,7 @@ public class TestSize:MonoBehaviour
         // be non-null, as a serialized list is.
         for (int i = 0; i< parent.transform.childCount;i++)
         {
-            Transform tran_vec = parent.transform.GetChild(i).transform;
-            list_vec.Add(tran_vec.position);
+            list_vec.Add(parent.transform.GetChild(i).position);
         }
         
        

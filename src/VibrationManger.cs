@@ -25,7 +25,7 @@ public class VibrationManger : MonoBehaviour
     void Start()
     {
         // A missing key reads 0, so sound starts paused until it is enabled.
-        OnAudioState(PlayerPrefs.GetInt(PlayerDataInfo.data_audio_state) == 1 ? true : false);
+        OnAudioState(PlayerPrefs.GetInt(PlayerDataInfo.data_audio_state) == 1);
     }
     #region  根据状态播放音乐
     /// <summary>
